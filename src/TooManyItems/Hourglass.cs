@@ -127,6 +127,17 @@ namespace TooManyItems {
     }
 
     private static bool OnUse(EquipmentSlot slot) {
+      CharacterBody body = slot.characterBody;
+      body.healthComponent.TakeDamage(new DamageInfo {
+        damage = body.healthComponent.health * currentHealthCost.Value / 100f,
+        damageColorIndex = damageColor,
+        damageType = DamageType.BypassArmor
+      });
+      foreach (CharacterBody member in CharacterBody.readOnlyInstancesList) {
+        if (member.teamComponent.teamIndex == body.teamComponent.teamIndex) {
+          member.AddTimedBuff(hourglassTimer, healingDelay.Value);
+        }
+      }
       return true;
     }
 
